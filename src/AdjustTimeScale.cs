@@ -28,8 +28,9 @@ public class AdjustTimeScale : MonoBehaviour
         }
         else if (Input.GetAxis("Mouse ScrollWheel") < 0) // back
         {
-            // Only steps down from 0.2 or more, so the floor is about 0.1 and never zero.
-            if (Time.timeScale >= 0.2f)
+            // Only steps down from about 0.2 or more (0.15 allows for float drift), so the floor is
+            // about 0.1 and never zero.
+            if (Time.timeScale >= 0.15f)
             {
                 Time.timeScale -= 0.1f;
             }

@@ -482,7 +482,7 @@ namespace LanroBex.SettingFire
 
         private void SpreadFire()
         {
-            if (IsRaining()) return;
+            if (IsRaining() || (FireManager.Instance != null && !FireManager.Instance.IsPropagationAllowed)) return;
 
             // Unlike TrySpreadToNeighbors this ignores the layer mask and wind, checks only the
             // collider's own object, and ignites every candidate in range without a chance roll.
@@ -499,7 +499,7 @@ namespace LanroBex.SettingFire
 
         private void TrySpreadToNeighbors()
         {
-            if (!canSpread || !isBurning || spreadCooldown > 0f)
+            if (!canSpread || !isBurning || spreadCooldown > 0f || (FireManager.Instance != null && !FireManager.Instance.IsPropagationAllowed))
                 return;
 
             // The cooldown is rolled before the overlap check, so an attempt that ignites nothing

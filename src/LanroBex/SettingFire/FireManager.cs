@@ -56,7 +56,18 @@ namespace LanroBex.SettingFire
 
         void Start()
         {
-            
+            if (autoDetectEnviro && Enviro.EnviroManager.instance != null)
+                useExternalWeatherSystem = true;
+        }
+
+        /// <summary>
+        /// External rain: the shared WeatherManager flag, or with autoDetectEnviro an Enviro wetness
+        /// above 0.25, the threshold FireEntity uses.
+        /// </summary>
+        void Update()
+        {
+            var env = Enviro.EnviroManager.instance;
+            isRainingExternally = WeatherManager.isRaining || (autoDetectEnviro && env != null && env.Environment.Settings.wetness > 0.25f);
         }
 
         /// <summary>
