@@ -44,7 +44,7 @@ public abstract class SceneTest
     }
 
     /// <summary>
-    /// A unit box of 5 x 1 x 1 at the position, with a fire prefab: two flames and a ground fire.
+    /// A 5 x 1 x 1 box at the position with a fire prefab: two flames and a ground fire.
     /// </summary>
     protected static FireEntity Entity(Vector3 position, int layer = 0)
     {
