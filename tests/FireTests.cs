@@ -121,7 +121,7 @@ public class FireEntityTests : SceneTest
         Run(0.3f);
         Assert.False(entity);
         Assert.Empty(Flames());
-        Assert.Equal(1, Count("Debris(Clone)"));
+        Assert.Single(Spawned("Debris(Clone)"));
         var smoke = Object.FindObjectsByType<AutoFadeParticles>(FindObjectsInactive.Exclude, FindObjectsSortMode.None);
         Assert.Single(smoke);
         Assert.False(body.isKinematic);
@@ -133,7 +133,7 @@ public class FireEntityTests : SceneTest
         Assert.True(smoke[0].GetComponent<ParticleSystem>().main.startColor.color.a < 0.7f);
         Run(0.5f);
         Assert.False(smoke[0]);
-        Assert.Equal(1, Count("Debris(Clone)"));
+        Assert.Single(Spawned("Debris(Clone)"));
     }
 
     [Fact]
@@ -160,7 +160,7 @@ public class FireEntityTests : SceneTest
         Assert.Equal(1, exploded);
         Assert.False(entity);
         Assert.Empty(Flames());
-        Assert.Equal(3, Count("Blast(Clone)") + Count("Aftermath(Clone)") + Count("Wreck(Clone)"));
+        Assert.Equal(3, Spawned("Blast(Clone)").Length + Spawned("Aftermath(Clone)").Length + Spawned("Wreck(Clone)").Length);
         Assert.True(body.velocity.x > 0f);
     }
 }

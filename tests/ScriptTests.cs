@@ -62,7 +62,7 @@ public abstract class SceneTest
 
     protected static FireFollower[] Flames() => Object.FindObjectsByType<FireFollower>(FindObjectsInactive.Exclude, FindObjectsSortMode.None);
 
-    protected static int Count(string name) => System.Array.FindAll(Object.FindObjectsByType<Transform>(FindObjectsInactive.Exclude, FindObjectsSortMode.None), t => t.name == name).Length;
+    protected static Transform[] Spawned(string name) => System.Array.FindAll(Object.FindObjectsByType<Transform>(FindObjectsInactive.Exclude, FindObjectsSortMode.None), t => t.name == name);
 }
 
 public class ScriptTests : SceneTest
@@ -170,10 +170,10 @@ public class ScriptTests : SceneTest
         spawner.prefab = prefab.transform;
         spawner.timeToSpawn = 1f;
         Run(0.9f);
-        Assert.Equal(0, Count("Spark(Clone)"));
+        Assert.Empty(Spawned("Spark(Clone)"));
         Run(0.2f);
 
-        var spawned = System.Array.Find(Object.FindObjectsByType<Transform>(FindObjectsInactive.Exclude, FindObjectsSortMode.None), t => t.name == "Spark(Clone)");
+        var spawned = Assert.Single(Spawned("Spark(Clone)"));
         Assert.True(spawned.gameObject.activeInHierarchy);
         Assert.InRange(Vector3.Distance(spawned.position, spawner.transform.position), 0f, 0.5f);
     }
