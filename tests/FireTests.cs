@@ -222,6 +222,12 @@ public class FireControlTests : SceneTest
         extinguisher.extinguishAction.Release();
         Host.Frame(0.02f);
         Assert.False(extinguisher.sprayEffect.isPlaying);
+
+        extinguisher.gameObject.SetActive(false);
+        extinguisher.gameObject.SetActive(true);
+        extinguisher.extinguishAction.Press();
+        Host.Frame(0.02f);
+        Assert.True(extinguisher.sprayEffect.isPlaying);
     }
 
     [Fact]

@@ -96,14 +96,15 @@ namespace UnityEngine
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         /// <summary>
-        /// Deactivating sends OnDisable; activating wakes the behaviours not yet awake.
+        /// Deactivating sends OnDisable; activating sends OnEnable and wakes the behaviours not yet
+        /// awake.
         /// </summary>
         public void SetActive(bool value)
         {
             var wasActive = Tree().Where(g => g.activeInHierarchy).ToList();
             active = value;
-            foreach (var g in wasActive.Where(g => !g.activeInHierarchy))
-                g.Send("OnDisable");
+            foreach (var g in Tree().Where(g => wasActive.Contains(g) != g.activeInHierarchy))
+                g.Send(g.activeInHierarchy ? "OnEnable" : "OnDisable");
             Wake();
         }
 
@@ -146,6 +147,7 @@ namespace UnityEngine
                 {
                     b.awake = true;
                     b.Send("Awake");
+                    b.Send("OnEnable");
                 }
         }
 
@@ -213,8 +215,9 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Messages (Awake, Start, Update, LateUpdate, OnDisable, OnApplicationQuit and Invoke's) are
-    /// found by name, public or private; a Start that returns IEnumerator runs as a coroutine.
+    /// Messages (Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnApplicationQuit and
+    /// Invoke's) are found by name, public or private; a Start that returns IEnumerator runs as a
+    /// coroutine.
     /// </summary>
     public class MonoBehaviour : Component
     {

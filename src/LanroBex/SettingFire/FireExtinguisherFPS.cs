@@ -63,14 +63,20 @@ namespace LanroBex.SettingFire
             source.loop = true;
             source.spatialBlend = 1f;
 
-            // Input actions are enabled only if the new system is chosen by Start; switching the
-            // flag later does not subscribe the callbacks.
+            // The callbacks are subscribed only if the new system is chosen by Start; switching the
+            // flag later does not subscribe them. OnEnable enables the action again after OnDisable.
             if (useNewInputSystem && extinguishAction != null)
             {
                 extinguishAction.Enable();
                 extinguishAction.performed += ctx => OnExtinguishPerformed();
                 extinguishAction.canceled += ctx => OnExtinguishCanceled();
             }
+        }
+
+        void OnEnable()
+        {
+            if (useNewInputSystem && extinguishAction != null)
+                extinguishAction.Enable();
         }
 
         void OnDisable()
