@@ -13,15 +13,12 @@ public class CameraLook : MonoBehaviour
 
     void Update()
     {
-        {
+        Vector3 relativePos = target.position - transform.position; // obtenir la position cible relative à la positionde la caméra
 
-            Vector3 relativePos = target.transform.position - transform.position; // obtenir la position cible relative à la positionde la caméra
+        // Keeping only the height gap makes the aim point the player's x and z at the camera's
+        // own height, so it turns without pitching.
+        relativePos.x = relativePos.z = 0f;
 
-            // Keeping only the height gap makes the aim point the player's x and z at the camera's
-            // own height, so it turns without pitching.
-            relativePos.x = relativePos.z = 0f;
-
-            transform.LookAt(target.transform.position - relativePos); // orienter la caméra vers la position spécifiée tout en gardant l'alignement
-        }
+        transform.LookAt(target.position - relativePos); // orienter la caméra vers la position spécifiée tout en gardant l'alignement
     }
 }
