@@ -18,9 +18,9 @@ public class Spawner : MonoBehaviour
             // timeToSpawn.
             timer = 0f;
 
-            Transform temp = Instantiate(prefab , transform.position + Random.insideUnitSphere * randomRange , transform.rotation);
+            Transform clone = Instantiate(prefab , transform.position + Random.insideUnitSphere * randomRange , transform.rotation);
             // Activates the clone so an inactive prefab still spawns live.
-            temp.gameObject.SetActive(true);
+            clone.gameObject.SetActive(true);
         }
     }
     public void OnDrawGizmos()
