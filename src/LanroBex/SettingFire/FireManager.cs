@@ -22,7 +22,7 @@ namespace LanroBex.SettingFire
         public bool IsPropagationAllowed => !IsCurrentlyRaining();
 
         [Separator("🌬️ Wind Settings (Manual or Scripted)", "#000000", TextAnchor.MiddleLeft, 12),
-         Tooltip("Direction du vent utilisée pour influencer la propagation du feu."), ]
+         Tooltip("Direction du vent utilisée pour influencer la propagation du feu.")]
         public Vector3 windDirection = Vector3.forward;
         /// <summary>
         /// Range limits only the inspector slider; scripts can assign values outside 0–5.
